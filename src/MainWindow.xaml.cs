@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.IO;
-using Adv.OTA.PackagerDaemon;
+using Selnovia.OTA.PackagerDaemon;
 
 namespace OTAPackager
 {
@@ -74,9 +74,10 @@ namespace OTAPackager
         {
             String sourceDir = Path.GetFullPath(textSourcePath.Text);
             String outDir    = Path.GetFullPath(textOutPath.Text);
-            // This is a plain substring test on full paths. For example, source C:\pkg and output
-            // C:\pkg\out are rejected. So is C:\pkg2, because "C:\pkg2" contains "C:\pkg".
-            if(outDir.Contains(sourceDir))
+            // The output folder is refused when it is the source folder or lies inside it. Both
+            // paths end in one '\' before the prefix test, so source C:\pkg refuses C:\pkg and
+            // C:\pkg\out but accepts C:\pkg2.
+            if((outDir.TrimEnd('\\') + "\\").StartsWith(sourceDir.TrimEnd('\\') + "\\", StringComparison.Ordinal))
             {
                 labOutNotice.Content = "Output dir can't be included in source dir.";
                 // Disabling Generate here leaves the gauge at 100. The button comes back on the
