@@ -122,35 +122,40 @@ namespace OTAPackager
             string outTempPath = sfp.outPath + "\\" + System.IO.Path.GetRandomFileName();
             string errorReson = string.Empty;
             Directory.CreateDirectory(outTempPath);
-            updateProgress(ProgressType.Total, 0, "Create inner package.");
-            status = OTAPackagerEngine.CreateInnerPackage(sfp.deployInfo, sfp.srcDir, outTempPath, sfp.packageInfo.packageType, stage1Progress, out pw);
-            if (status)
+            try
             {
-                // Create target package
-                string innerPackagePath = outTempPath + "\\" + sfp.packageInfo.packageType + ".zip";
-                // The password produced by the inner stage must be stored before the final stage
-                // uses the package info.
-                sfp.packageInfo.password = pw;
-                updateProgress(ProgressType.Total, RATE_STAGE1, "Create target package.");
-                status = OTAPackagerEngine.CreateUltimatePackage(sfp.packageInfo, innerPackagePath, stage2Progress, sfp.outPath);
+                updateProgress(ProgressType.Total, 0, "Create inner package.");
+                status = OTAPackagerEngine.CreateInnerPackage(sfp.deployInfo, sfp.srcDir, outTempPath, sfp.packageInfo.packageType, stage1Progress, out pw);
                 if (status)
                 {
-                    // all done
-                    updateProgress(ProgressType.Total, totalProgress.Percent, "Done!");
+                    // Create target package
+                    string innerPackagePath = outTempPath + "\\" + sfp.packageInfo.packageType + ".zip";
+                    // The password produced by the inner stage must be stored before the final stage
+                    // uses the package info.
+                    sfp.packageInfo.password = pw;
+                    updateProgress(ProgressType.Total, RATE_STAGE1, "Create target package.");
+                    status = OTAPackagerEngine.CreateUltimatePackage(sfp.packageInfo, innerPackagePath, stage2Progress, sfp.outPath);
+                    if (status)
+                    {
+                        // all done
+                        updateProgress(ProgressType.Total, totalProgress.Percent, "Done!");
+                    }
+                    else
+                    {
+                        updateProgress(ProgressType.Total, totalProgress.Percent, "Error, abort!");
+                        errorReson = "Create target package failed!";
+                    }
                 }
                 else
                 {
-                    updateProgress(ProgressType.Total, totalProgress.Percent, "Error, abort!");
-                    errorReson = "Create target package failed!";
+                    errorReson = "Create inner package failed!";
                 }
             }
-            else
+            finally
             {
-                errorReson = "Create inner package failed!";
+                // clean temp folder, also when a stage throws or the thread is aborted
+                cleanTempFolder(outTempPath);
             }
-
-            // clean temp folder
-            cleanTempFolder(outTempPath);
 
             // The error box is shown after cleanup, so the temporary folder is removed whether or
             // not a stage failed.

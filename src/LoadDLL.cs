@@ -18,8 +18,8 @@ namespace OTAPackager
                 string strResource = asmName.Name + ".dll";
 
                 // Satellite assemblies are looked up under a culture prefix, e.g.
-                // "zh-CN\Name.dll".
-                if (!asmName.CultureInfo.Equals(System.Globalization.CultureInfo.InvariantCulture))
+                // "zh-CN\Name.dll". A name with no culture part has a null CultureInfo.
+                if (asmName.CultureInfo != null && !asmName.CultureInfo.Equals(System.Globalization.CultureInfo.InvariantCulture))
                     strResource = String.Format("{0}\\{1}", asmName.CultureInfo, strResource);
 
                 using (Stream stream = thisExe.GetManifestResourceStream(strResource))

@@ -233,8 +233,8 @@ namespace OTAPackager
                 string dotExtension = index >= 0 ? deployFile.Substring(index) : string.Empty;
                 // The installer-tool row is shown only for .exe deploy files. The visibility test
                 // keeps the +50 height from being applied twice on repeated .exe selections.
-                // Extension matching is case-sensitive, so ".EXE" does not match.
-                if (dotExtension.Equals(".exe") && InstallerBox.Visibility != Visibility.Visible)
+                // Extension matching ignores case, as Windows does, so ".EXE" matches too.
+                if (dotExtension.Equals(".exe", StringComparison.OrdinalIgnoreCase) && InstallerBox.Visibility != Visibility.Visible)
                 {
                     InstallerBox.Visibility = Visibility.Visible;
                     // A default is chosen so getInstallerTool never sees the row visible with no
@@ -242,7 +242,7 @@ namespace OTAPackager
                     rbNA.IsChecked = true;          //Set a default selected selection when it displays installer-option.
                     isAdd = true;
                 }
-                if (!dotExtension.Equals(".exe") && InstallerBox.Visibility == Visibility.Visible)
+                if (!dotExtension.Equals(".exe", StringComparison.OrdinalIgnoreCase) && InstallerBox.Visibility == Visibility.Visible)
                 {
                     InstallerBox.Visibility = Visibility.Hidden;
                     isDesc = true;
