@@ -19,7 +19,7 @@ namespace OTAPackager
         /// Count of IDs appended so far in one GetAllCheckedOS call; getCheckedOS reads and
         /// increments it so the CheckedOSNum cap spans all four lists.
         /// </summary>
-        private static int tmp = 0;
+        private static int appendedOSNum = 0;
         public static int CheckedOSNum { get; set; }
 
         private static List<OS> winOSList;
@@ -36,7 +36,7 @@ namespace OTAPackager
         public static string GetAllCheckedOS()
         {
             // Reset first, or a previous call's count would shrink this call's limit.
-            tmp = 0;
+            appendedOSNum = 0;
             string tmpStr = getCheckedOS(winOSList);
             string tmpStr1 = getCheckedOS(centOSList);
 
@@ -83,7 +83,7 @@ namespace OTAPackager
                 // The loop also stops once the shared counter reaches CheckedOSNum, so with
                 // CheckedOSNum 0 the result is always empty and later lists get nothing once the
                 // cap is hit.
-                for (int i = 0; tmp < CheckedOSNum && i < osList.Count; i++)
+                for (int i = 0; appendedOSNum < CheckedOSNum && i < osList.Count; i++)
                 {
                     if (osList[i].IsSelected == true)
                     {
@@ -95,7 +95,7 @@ namespace OTAPackager
                         {
                             result = osList[i].ID;
                         }
-                        tmp++;
+                        appendedOSNum++;
                     }
                 }
             }
