@@ -609,13 +609,11 @@ namespace OTAPackager
         }
         private void AdvanceOptionExpandHandle(object sender, RoutedEventArgs e)
         {
-            Expander expander = (Expander)sender;
             this.Height += 80;
         }
 
         private void AdvanceOptionCollapsedHandle(object sender, RoutedEventArgs e)
         {
-            Expander expander = (Expander)sender;
             this.Height -= 80;
         }
 
@@ -674,9 +672,6 @@ namespace OTAPackager
 
         private void rebootFlagChanged(object sender, RoutedEventArgs e)
         {
-            // This local shadows the field of the same name. It refers to the same checkbox,
-            // because only that checkbox wires this handler.
-            CheckBox checkBoxReboot = (CheckBox)sender;
             if (checkBoxReboot.IsChecked.Value)
             {
                 resultScriptRequiredFlag.Visibility = Visibility.Visible;
